@@ -12,7 +12,7 @@ using Assets.CyneTec.Unity3D.Pages;
 using Assets.CyneTec.Unity3D.StandardClassesExtended;
 using Assets.CyneTec.Unity3D.Timer;
 using UnityEngine;
-
+using preschoolPuzzles.Scripts;
 namespace Assets.Classes.Pages
 {
 	public class GamePage : GamePageBase

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Assets.CyneTec.Unity3D.Layout;
 using Assets.CyneTec.Unity3D.Popup;
 using UnityEngine;
-
+using preschoolPuzzles.Scripts;
 namespace Assets.Classes.Pages
 {
 	public class LevelPopup : PopUpBase
@@ -12,7 +12,7 @@ namespace Assets.Classes.Pages
 		/// This order must match the DifficultyLevel enum values, because Init casts the level to
 		/// an index into this list and into Views.
 		/// </summary>
-		private readonly List<DifficultyLevel> _levels = new List<DifficultyLevel>{DifficultyLevel.Easy, DifficultyLevel.Normal, DifficultyLevel.Hard, DifficultyLevel.Hardest};
+		private readonly List<DifficultyLevel> _levels = new List<DifficultyLevel>{DifficultyLevel.easy, DifficultyLevel.normal, DifficultyLevel.hard, DifficultyLevel.hardest};
 		public List<BoxCollider> Buttons;
 		public List<UISprite> Views;
 		public Action OnClickBackground;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Assets.Classes.Application;
-using Assets.CyneTec.Unity3D.Application.Logo;
+using preschoolPuzzles.Scripts;
 using Assets.CyneTec.Unity3D.Pages;
 using Assets.CyneTec.Unity3D.Popup;
 using Assets.CyneTec.Unity3D.Timer;
@@ -38,17 +38,17 @@ namespace Assets.Classes.Pages
         /// </summary>
         private Dictionary<DifficultyLevel, string> _difficultyNamesPressed = new Dictionary<DifficultyLevel, string>
         {
-            {DifficultyLevel.Easy, "button_easy_pressed"},
-            {DifficultyLevel.Normal, "button_normal_pressed"},
-            {DifficultyLevel.Hard, "button_hard_pressed"},
-            {DifficultyLevel.Hardest, "button_hardest_pressed"}
+            {DifficultyLevel.easy, "button_easy_pressed"},
+            {DifficultyLevel.normal, "button_normal_pressed"},
+            {DifficultyLevel.hard, "button_hard_pressed"},
+            {DifficultyLevel.hardest, "button_hardest_pressed"}
         };
         private Dictionary<DifficultyLevel, string> _difficultyNamesNormal = new Dictionary<DifficultyLevel, string>
         {
-            {DifficultyLevel.Easy, "button_easy_normal"},
-            {DifficultyLevel.Normal, "button_normal_normal"},
-            {DifficultyLevel.Hard, "button_hard_normal"},
-            {DifficultyLevel.Hardest, "button_hardest_normal"}
+            {DifficultyLevel.easy, "button_easy_normal"},
+            {DifficultyLevel.normal, "button_normal_normal"},
+            {DifficultyLevel.hard, "button_hard_normal"},
+            {DifficultyLevel.hardest, "button_hardest_normal"}
         };
         /// <summary>
         /// Field initializers cannot reference instance members, which is why the difficulty
@@ -56,10 +56,10 @@ namespace Assets.Classes.Pages
         /// </summary>
         private Dictionary<DifficultyLevel, Action> _levelActionMap = new Dictionary<DifficultyLevel, Action>
         {
-            {DifficultyLevel.Easy, OnEasyMode}, 
-            {DifficultyLevel.Normal, OnNormalMode}, 
-            {DifficultyLevel.Hard, OnHardMode}, 
-            {DifficultyLevel.Hardest, OnHardestMode}
+            {DifficultyLevel.easy, OnEasyMode}, 
+            {DifficultyLevel.normal, OnNormalMode}, 
+            {DifficultyLevel.hard, OnHardMode}, 
+            {DifficultyLevel.hardest, OnHardestMode}
         };
 
         private DispatcherTimer _closePopupTimer;

@@ -1,6 +1,6 @@
 using Assets.CyneTec.Unity3D.MoreGames;
 using Assets.CyneTec.Unity3D.Pages;
-
+using Assets.CyneTec.Unity3D.NGUI.MoreGames;
 namespace Assets.Classes.Pages
 {
     /// <summary>

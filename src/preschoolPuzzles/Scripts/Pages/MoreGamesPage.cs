@@ -1,5 +1,5 @@
 using Assets.CyneTec.Unity3D.Application;
-using Assets.CyneTec.Unity3D.Multimedia;
+using Assets.CyneTec.Unity3D.Pages;
 using Assets.CyneTec.Unity3D.NGUI.MoreGames;
 using Assets.CyneTec.Unity3D.NGUI.Pages;
 using NGUI.Scripts.Internal;

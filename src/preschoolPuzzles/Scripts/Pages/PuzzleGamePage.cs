@@ -5,7 +5,7 @@ using Assets.CyneTec.Unity3D.Animations;
 using Assets.CyneTec.Unity3D.Application;
 using Assets.CyneTec.Unity3D.Input;
 using Assets.CyneTec.Unity3D.Layout;
-using Assets.CyneTec.Unity3D.NGUI.Input;
+using Assets.CyneTec.Unity3D.Pages;
 using Assets.CyneTec.Unity3D.NGUI.Layout;
 using Assets.CyneTec.Unity3D.NGUI.Pages;
 using Assets.CyneTec.Unity3D.StandardClassesExtended;

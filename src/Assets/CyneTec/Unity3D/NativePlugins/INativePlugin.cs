@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Application = Assets.CyneTec.Unity3D.Application.Application;
 
 namespace Assets.CyneTec.Unity3D.NativePlugins
 {

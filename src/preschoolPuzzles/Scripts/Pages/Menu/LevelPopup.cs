@@ -5,7 +5,7 @@ using Assets.CyneTec.Unity3D.NGUI.Popup;
 using NGUI.Scripts.Internal;
 using NGUI.Scripts.UI;
 using UnityEngine;
-
+using Assets.CyneTec.Unity3D.Layout;
 namespace preschoolPuzzles.Scripts.Pages.Menu
 {
     /// <summary>

@@ -1,0 +1,38 @@
+using System.IO;
+using Boomlagoon.JSON;
+using UnityEngine;
+
+namespace Assets.CyneTec.Unity3D.ResourcesHelpers
+{
+    /// <summary>
+    /// Size of the art for the screen, from a rules file {"rules":[{"minHeight":..., "coefficient":...}]}
+    /// in ascending minHeight: the last rule the screen height reaches gives the coefficient.
+    /// </summary>
+    public static class GraphicCoefficient
+    {
+        public const string DefaultScalingRulesPath = "./Assets/Resources/PuzzlesScalingRules.json";
+
+        public static float GetCoefficient()
+        {
+            return GetCoefficient(DefaultScalingRulesPath);
+        }
+
+        /// <summary>
+        /// A relative path is taken from the project folder that holds Assets.
+        /// </summary>
+        public static float GetCoefficient(string scalingRulesPath)
+        {
+            string projectFolder = Directory.GetParent(Resources.Root).Parent.FullName;
+            var rules = JSONObject.Parse(File.ReadAllText(Path.Combine(projectFolder, scalingRulesPath))).GetArray("rules");
+            float coefficient = 1;
+            foreach (var rule in rules)
+            {
+                if (Screen.height >= rule.Obj["minHeight"].Number)
+                {
+                    coefficient = (float) rule.Obj["coefficient"].Number;
+                }
+            }
+            return coefficient;
+        }
+    }
+}

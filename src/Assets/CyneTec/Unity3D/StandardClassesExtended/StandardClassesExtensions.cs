@@ -1,0 +1,35 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Assets.CyneTec.Unity3D.StandardClassesExtended
+{
+    public static class StandardClassesExtensions
+    {
+        private static readonly System.Random Random = new System.Random();
+
+        /// <summary>
+        /// Destroys every child of the object, leaving the object itself.
+        /// </summary>
+        public static void RemoveAllChild(this GameObject gameObject)
+        {
+            for (var i = gameObject.transform.childCount - 1; i >= 0; i--)
+            {
+                Object.Destroy(gameObject.transform.GetChild(i).gameObject);
+            }
+        }
+
+        /// <summary>
+        /// Fisher-Yates shuffle in place.
+        /// </summary>
+        public static void Shuffle<T>(this IList<T> list)
+        {
+            for (var i = list.Count - 1; i > 0; i--)
+            {
+                var j = Random.Next(i + 1);
+                var item = list[i];
+                list[i] = list[j];
+                list[j] = item;
+            }
+        }
+    }
+}

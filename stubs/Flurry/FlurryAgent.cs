@@ -1,0 +1,27 @@
+// Stand-in for the Flurry analytics plugin: prints each session call and event instead of sending it.
+using System;
+
+public class FlurryAgent
+{
+    public static FlurryAgent Instance { get; } = new FlurryAgent();
+
+    public void onStartSession(string apiKey)
+    {
+        Console.WriteLine("Flurry: start session " + apiKey);
+    }
+
+    public void onEndSession()
+    {
+        Console.WriteLine("Flurry: end session");
+    }
+
+    public void setContinueSessionMillis(long milliseconds)
+    {
+        Console.WriteLine("Flurry: continue session " + milliseconds + " ms");
+    }
+
+    public void logEvent(string eventId)
+    {
+        Console.WriteLine("Flurry: event " + eventId);
+    }
+}
