@@ -1,0 +1,34 @@
+using System;
+using System.IO;
+using Host;
+
+namespace Tests
+{
+    /// <summary>Drives a running program through the host's commands and collects what it prints.</summary>
+    public static class Run
+    {
+        public static string Commands(params string[] lines)
+        {
+            var output = new StringWriter();
+            var console = Console.Out;
+            Console.SetOut(output);
+            try
+            {
+                foreach (var line in lines)
+                {
+                    Host.Commands.Execute(line);
+                }
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+            return output.ToString();
+        }
+
+        public static bool Shown(string name)
+        {
+            return Array.Exists(Scenes.Root.GetComponentsInChildren<UnityEngine.Transform>(false), t => t.name == name);
+        }
+    }
+}
