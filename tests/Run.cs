@@ -9,15 +9,17 @@ namespace Tests
     {
         public static string Commands(params string[] lines)
         {
+            return Output(() => Array.ForEach(lines, line => Host.Commands.Execute(line)));
+        }
+
+        public static string Output(Action action)
+        {
             var output = new StringWriter();
             var console = Console.Out;
             Console.SetOut(output);
             try
             {
-                foreach (var line in lines)
-                {
-                    Host.Commands.Execute(line);
-                }
+                action();
             }
             finally
             {

@@ -9,7 +9,7 @@ namespace Assets.CyneTec.Unity3D.NativePlugins
 {
     public class NativePlugin : INativePlugin
     {
-        private const string Publisher = "CyneTec";
+        private const string Publisher = "Fenvilor";
 
         /// <summary>
         /// Set only by tests: the store has sold the full version, so it counts as installed. Nothing else sets it.
