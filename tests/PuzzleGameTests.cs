@@ -20,7 +20,7 @@ namespace Tests
             return (PuzzleGamePage) ApplicationBase.NavigationController.CurrentPage;
         }
 
-        private static PuzzlePiece[] Pieces(PuzzleGamePage game)
+        internal static PuzzlePiece[] Pieces(PuzzleGamePage game)
         {
             return game.PiecesContainer.GetComponentsInChildren<PuzzlePiece>(false);
         }
@@ -32,7 +32,7 @@ namespace Tests
         }
 
         /// <summary>Picks the piece up where it lies and moves it to the target; the check for snapping comes with the next move.</summary>
-        private static string Drag(PuzzlePiece piece, Vector2 target)
+        internal static string Drag(PuzzlePiece piece, Vector2 target)
         {
             return Run.Commands(Touch("down", piece.View.transform.localPosition), Touch("move", target), Touch("move", target), Touch("up", target));
         }

@@ -3,6 +3,8 @@ using System.Globalization;
 using System.Linq;
 using System.Text;
 using Assets.CyneTec.Unity3D.Application;
+using Boomlagoon.JSON;
+using preschoolPuzzles.Scripts.Pages;
 using UnityEngine;
 
 namespace Host
@@ -41,6 +43,10 @@ namespace Host
                     break;
                 case "key":
                     Input.PressKey((KeyCode) Enum.Parse(typeof(KeyCode), words[1], true));
+                    break;
+                case "module":
+                    ScriptableObject.CreateInstance<ModuleStarter>().StartModule("preschoolPuzzles", words[1],
+                        JSONObject.Parse("{\"difficulty\": \"" + words[2] + "\", \"puzzle\": \"" + words[3] + "\"}"));
                     break;
                 case "wait":
                     PlayerLoop.Run(Number(words[1]), FrameTime);

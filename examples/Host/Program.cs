@@ -15,7 +15,7 @@ namespace Host
             Screen.width = 1024;
             Screen.height = 768;
             Scenes.Load(program);
-            Console.WriteLine("Started " + program + "; commands: click, press, release, drag, touch, key, wait, screen, quit");
+            Console.WriteLine("Started " + program + "; commands: click, press, release, drag, touch, key, module, wait, screen, quit");
             string line;
             while ((line = Console.ReadLine()) != null)
             {

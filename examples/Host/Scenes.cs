@@ -124,7 +124,6 @@ namespace Host
             game.FullVersionPage = full;
             game.Font = new Font { name = "answer" };
             game.PointerManipulationReporter = game.gameObject.AddComponent<PointerManipulationReporter>();
-            game.PreschoolPuzzlesTasksManager = ScriptableObject.CreateInstance<PreschoolPuzzlesTasksManager>();
             game.PuzzleFactory = game.gameObject.AddComponent<PuzzleFactory>();
             game.PuzzleFactory.PiecesContainer = game.PiecesContainer;
             game.PuzzleFactory.ColoredPiecesShader = Shader.Find("Unlit/Transparent Colored Pieces");
