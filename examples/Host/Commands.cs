@@ -9,7 +9,7 @@ using UnityEngine;
 
 namespace Host
 {
-    /// <summary>The player's input and the renderer's stand-in: each command acts, then one frame runs.</summary>
+    /// <summary>The player's input and the renderer's stand-in: an input command comes between two frames.</summary>
     public static class Commands
     {
         public const float FrameTime = 0.02f;
@@ -21,6 +21,11 @@ namespace Host
             if (words.Length == 0)
             {
                 return true;
+            }
+            if (words[0] != "wait" && words[0] != "screen" && words[0] != "quit")
+            {
+                // Input comes between frames: what the last frame created has started before it.
+                PlayerLoop.Update(FrameTime);
             }
             switch (words[0])
             {

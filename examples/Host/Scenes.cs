@@ -179,8 +179,8 @@ namespace Host
                 play.Click += (sender, args) => ApplicationBase.NavigationController.NavitageTo(categories);
             }
             var popup = Node("LevelPopup", Prefabs).AddComponent<Old.LevelPopup>();
-            popup.gameObject.AddComponent<UIPanel>();
             popup.Layout = LevelButtons(popup.gameObject, popup.Buttons = new List<BoxCollider>(), popup.Views = new List<UISprite>());
+            popup.Layout.Container = popup.gameObject.AddComponent<UIPanel>();
             popup.Background = Button<UISprite>("PopupBackground", popup.gameObject, 1024, 768, 0, 0);
             menu.LevelPopup = popup.gameObject;
 
