@@ -225,7 +225,7 @@ namespace UnityEngine
             {
                 foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    bool serialized = (field.IsPublic || field.IsDefined(typeof(SerializeField))) && !field.IsNotSerialized && !field.IsInitOnly;
+                    bool serialized = (field.IsPublic || field.IsDefined(typeof(SerializeField))) && !field.IsDefined(typeof(NonSerializedAttribute)) && !field.IsInitOnly;
                     var fieldType = field.FieldType;
                     if (!serialized || typeof(Delegate).IsAssignableFrom(fieldType) ||
                         (fieldType.IsGenericType && fieldType.GetGenericTypeDefinition() != typeof(List<>)))

@@ -104,7 +104,7 @@ namespace Assets.Classes.Pages
                 button.Click += (sender, args) =>
                 {
                     // The event name is built at click time, so it records the level current when
-                    // play starts, e.g. "level_Hard".
+                    // play starts, e.g. "level_hard".
                     var pair = "level_" + (DifficultyLevel)Application.Application.AppOptions.DifficultyLevel;
                     FlurryAgent.Instance.logEvent(pair);
                 };
