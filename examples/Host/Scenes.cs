@@ -184,7 +184,8 @@ namespace Host
             popup.Background = Button<UISprite>("PopupBackground", popup.gameObject, 1024, 768, 0, 0);
             menu.LevelPopup = popup.gameObject;
 
-            categories.ListCategories = Widget<UISprite>("CategoriesList", categories.gameObject, 900, 500).gameObject.AddComponent<UIList>();
+            categories.ListCategories = Widget<UISprite>("CategoriesList", categories.gameObject, 900, 500, -300, 150).gameObject.AddComponent<UIList>();
+            categories.ListCategories.Columns = 4;
             categories.GamePage = game;
             categories.FullVersionPage = full;
             var tile = OldCategory("CategoryTile");
