@@ -210,7 +210,6 @@ namespace UnityEngine
         public string url { get; }
         public byte[] bytes { get; }
         public string error { get; }
-        public bool isDone { get { return true; } }
         public string text { get { return Encoding.UTF8.GetString(bytes); } }
         public Texture2D texture { get { return Texture2D.FromPng(bytes, url); } }
     }

@@ -92,6 +92,5 @@ namespace UnityEngine
     {
         public static float Min(float a, float b) { return Math.Min(a, b); }
         public static float Max(float a, float b) { return Math.Max(a, b); }
-        public static float Clamp(float value, float min, float max) { return Math.Max(min, Math.Min(max, value)); }
     }
 }

@@ -109,12 +109,6 @@ namespace UnityEngine
             get { return ActiveSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
         }
 
-        /// <summary>Finds an active object by name, as Unity's GameObject.Find does.</summary>
-        public static GameObject Find(string name)
-        {
-            return All.FirstOrDefault(go => go.name == name && go.activeInHierarchy);
-        }
-
         public void SetActive(bool value)
         {
             if (ActiveSelf == value)
@@ -353,11 +347,6 @@ namespace UnityEngine
             stack.Push(routine);
             Coroutines.Add(stack);
             Lifecycle.Step(this, stack);
-        }
-
-        public void StopAllCoroutines()
-        {
-            Coroutines.Clear();
         }
     }
 }

@@ -41,8 +41,6 @@ namespace UnityEngine
         private static readonly HashSet<KeyCode> KeysDown = new HashSet<KeyCode>();
 
         public static Touch[] touches { get { return Touches.ToArray(); } }
-        public static int touchCount { get { return Touches.Count; } }
-        public static Touch GetTouch(int index) { return Touches[index]; }
         public static bool GetKeyDown(KeyCode key) { return KeysDown.Contains(key); }
 
         /// <summary>Host side: a finger goes down, moves or lifts at a screen position (origin bottom-left).</summary>
@@ -106,7 +104,6 @@ namespace UnityEngine
     {
         private static readonly Dictionary<string, string> Values = new Dictionary<string, string>();
 
-        public static bool HasKey(string key) { return Values.ContainsKey(key); }
         public static string GetString(string key, string defaultValue = "") { return Values.TryGetValue(key, out var v) ? v : defaultValue; }
         public static void SetString(string key, string value) { Values[key] = value; }
         public static int GetInt(string key, int defaultValue = 0) { return Values.TryGetValue(key, out var v) ? int.Parse(v) : defaultValue; }
