@@ -1,6 +1,10 @@
 using System;
 using System.IO;
+using System.Reflection;
 using Host;
+using Xunit.Sdk;
+
+[assembly: Tests.EmptyPlayerPrefs]
 
 namespace Tests
 {
@@ -31,6 +35,15 @@ namespace Tests
         public static bool Shown(string name)
         {
             return Array.Exists(Scenes.Root.GetComponentsInChildren<UnityEngine.Transform>(false), t => t.name == name);
+        }
+    }
+
+    /// <summary>Each test starts from an empty store of preferences of its own: the tests never open the program's file.</summary>
+    public class EmptyPlayerPrefsAttribute : BeforeAfterTestAttribute
+    {
+        public override void Before(MethodInfo methodUnderTest)
+        {
+            UnityEngine.PlayerPrefs.DeleteAll();
         }
     }
 }

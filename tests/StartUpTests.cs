@@ -1,7 +1,6 @@
 using System.Linq;
 using Assets.CyneTec.Unity3D.Application;
 using Assets.CyneTec.Unity3D.NativePlugins;
-using Assets.CyneTec.Unity3D.RateApplication;
 using Host;
 using UnityEngine;
 
@@ -10,13 +9,13 @@ namespace Tests
     public class StartUpTests
     {
         [Fact]
-        public void SplashHidesIntoTheMenuAndTheNewsFromTheNewsFolderIsShown()
+        public void SplashHidesIntoTheMenuAndTheNewsFromTheNewsFolderIsShownOnce()
         {
             Screen.width = 800;
             int quality = QualitySettings.GetQualityLevel();
-            var app = Scenes.Build("preschoolPuzzles");
-            app.ShowSplashScreen = true;
-            string output = Run.Output(Scenes.Start);
+            Scenes.Build("preschoolPuzzles");
+            Scenes.Root.SetActive(true);
+            string output = Run.Commands("wait 0.1");
             Screen.width = 1024;
 
             Assert.Null(ApplicationBase.NavigationController);
@@ -30,6 +29,8 @@ namespace Tests
             Assert.Equal("MenuPage", ApplicationBase.NavigationController.CurrentPage.name);
             Assert.False(Run.Shown("SplashImage"));
             Assert.Contains("News: New puzzles are out: try the vehicles! [image 64x32]", output);
+            Assert.DoesNotContain("News:", Run.Output(() => Scenes.Load("preschoolPuzzles")));
+            Assert.Equal(2, ApplicationBase.Options.LaunchCount);
         }
 
         [Theory]
@@ -56,16 +57,7 @@ namespace Tests
             {
                 Assert.Contains("Promo code: refused", output);
             }
-        }
-
-        [Fact]
-        public void AcceptedRatePromptOpensTheStorePage()
-        {
-            var app = Scenes.Load("preschoolPuzzles");
-
-            string output = Run.Output(app.NotifyManager.Notifies.OfType<RateThisAppHelper>().Single().Accept);
-
-            Assert.Contains("Open URL: market://details?id=com.example.puzzlesFree", output);
+            Assert.Equal(shown == "Rate this app", output.Contains("Open URL: market://details?id=com.example.puzzlesFree"));
         }
 
         [Fact]

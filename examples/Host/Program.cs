@@ -14,6 +14,7 @@ namespace Host
             string program = args.Length > 0 ? args[0] : "preschoolPuzzles";
             Screen.width = 1024;
             Screen.height = 768;
+            PlayerPrefs.Open(program);
             Scenes.Load(program);
             Console.WriteLine("Started " + program + "; commands: click, press, release, drag, touch, key, module, wait, screen, quit");
             string line;

@@ -39,11 +39,10 @@ namespace Host
             get { return Path.GetFullPath(Path.Combine(Resources.Root, "..", "..", "..", "stubs", "News")) + "/"; }
         }
 
-        /// <summary>Builds the program's scene inactive; Start activates it and runs its first frames.</summary>
+        /// <summary>Builds the program's scene inactive; Start activates it and runs its frames until the splash has hidden into the start page, then its first frames.</summary>
         public static ApplicationBase Build(string program)
         {
             PlayerLoop.Clear();
-            PlayerPrefs.DeleteAll();
             ApplicationBase.NavigationController = null;
             Root = new GameObject("App");
             Root.SetActive(false);
@@ -52,6 +51,7 @@ namespace Host
             ApplicationBase app = program == "Classes" ? BuildClasses() : BuildPreschoolPuzzles();
             app.ShortName = "puzzles";
             app.NewsUrl = NewsFolder;
+            app.ShowSplashScreen = true;
             app.ChildLockPrefab = program == "Classes" ? HeaderBanner() : BalloonBanner();
             app.MoreGamesPrefab = Node("MoreGames", Prefabs);
             app.MoreGamesPrefab.AddComponent<UIMoreGames>();
@@ -66,6 +66,10 @@ namespace Host
         public static void Start()
         {
             Root.SetActive(true);
+            while (ApplicationBase.NavigationController == null)
+            {
+                PlayerLoop.Update(Commands.FrameTime);
+            }
             PlayerLoop.Run(0.1f, Commands.FrameTime);
         }
 

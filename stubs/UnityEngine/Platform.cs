@@ -2,7 +2,9 @@
 // player preferences and colliders. The host sets the screen and feeds the input.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Text.Json;
 
 namespace UnityEngine
 {
@@ -99,17 +101,36 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Preferences of this run, kept in memory.</summary>
+    /// <summary>
+    /// Preferences kept in memory; once the host has opened the program's file, Save (and quitting) writes them to it,
+    /// as the engine keeps them between starts.
+    /// </summary>
     public static class PlayerPrefs
     {
-        private static readonly Dictionary<string, string> Values = new Dictionary<string, string>();
+        private static Dictionary<string, string> _values = new Dictionary<string, string>();
+        private static string _file;
 
-        public static string GetString(string key, string defaultValue = "") { return Values.TryGetValue(key, out var v) ? v : defaultValue; }
-        public static void SetString(string key, string value) { Values[key] = value; }
-        public static int GetInt(string key, int defaultValue = 0) { return Values.TryGetValue(key, out var v) ? int.Parse(v) : defaultValue; }
-        public static void SetInt(string key, int value) { Values[key] = value.ToString(); }
-        public static void DeleteAll() { Values.Clear(); }
-        public static void Save() { }
+        public static string GetString(string key, string defaultValue = "") { return _values.TryGetValue(key, out var v) ? v : defaultValue; }
+        public static void SetString(string key, string value) { _values[key] = value; }
+        public static int GetInt(string key, int defaultValue = 0) { return _values.TryGetValue(key, out var v) ? int.Parse(v) : defaultValue; }
+        public static void SetInt(string key, int value) { _values[key] = value.ToString(); }
+        public static void DeleteAll() { _values.Clear(); }
+
+        public static void Save()
+        {
+            if (_file != null)
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(_file));
+                File.WriteAllText(_file, JsonSerializer.Serialize(_values));
+            }
+        }
+
+        /// <summary>Host side: reads the program's file, unity3d/PROGRAM/prefs in the user's application-data folder, where Save writes.</summary>
+        public static void Open(string program)
+        {
+            _file = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "unity3d", program, "prefs");
+            _values = File.Exists(_file) ? JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(_file)) : new Dictionary<string, string>();
+        }
     }
 
     public class BoxCollider : Component

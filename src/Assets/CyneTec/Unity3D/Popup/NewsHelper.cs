@@ -47,6 +47,7 @@ namespace Assets.CyneTec.Unity3D.Popup
         public override void Show()
         {
             PlayerPrefs.SetString(ShownKey, _id);
+            PlayerPrefs.Save();
             Debug.Log("News: " + _text + " [image " + Image.width + "x" + Image.height + "] " + _link);
         }
     }

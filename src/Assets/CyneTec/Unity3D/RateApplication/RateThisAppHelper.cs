@@ -20,13 +20,6 @@ namespace Assets.CyneTec.Unity3D.RateApplication
         public override void Show()
         {
             Debug.Log("Rate this app: do you like it? Rate it in the store");
-        }
-
-        /// <summary>
-        /// The user agreed: opens the app's store page.
-        /// </summary>
-        public void Accept()
-        {
             new NativePluginFactory().GetNativePlugin().RateThisApp();
         }
     }
