@@ -26,6 +26,11 @@ namespace Tests
             return Commands.Find("Category(Clone)#" + category).GetComponent<Category>().Background.spriteName;
         }
 
+        private static float X(int category)
+        {
+            return Commands.Find("Category(Clone)#" + category).transform.position.x;
+        }
+
         [Fact]
         public void ClickedRibbonOpensAndAnOpenCategoryLoadsItsPuzzle()
         {
@@ -58,6 +63,21 @@ namespace Tests
             Run.Commands("drag Ribbon 0 100", "wait 0.6");
             Assert.False(panel.IsOpened);
             Assert.Equal(closedY, panel.transform.localPosition.y);
+        }
+
+        [Fact]
+        public void CategoriesStripFollowsADragAndStopsAtItsSprings()
+        {
+            var list = OpenGame().CategoriesPanel.CategoriesList;
+            Run.Commands("drag Ribbon 0 -100", "wait 0.6");
+            float first = X(0);
+
+            Run.Commands("drag CategoriesList -100 0");
+            Assert.Equal(first - 100, X(0), 3);
+            Run.Commands("drag CategoriesList -3000 0");
+            Assert.Equal(list.RightSpring.transform.position.x, X(7), 3);
+            Run.Commands("drag CategoriesList 6000 0");
+            Assert.Equal(list.LeftSpring.transform.position.x, X(0), 3);
         }
 
         [Fact]

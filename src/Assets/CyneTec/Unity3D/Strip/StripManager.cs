@@ -5,7 +5,7 @@ using UnityEngine;
 namespace Assets.CyneTec.Unity3D.Strip
 {
     /// <summary>
-    /// A horizontal strip of items that the player drags sideways while manipulations are enabled.
+    /// A horizontal strip of items that the player drags sideways between its springs while manipulations are enabled.
     /// </summary>
     public class StripManager : MonoBehaviour
     {
@@ -41,11 +41,25 @@ namespace Assets.CyneTec.Unity3D.Strip
             }
         }
 
+        /// <summary>
+        /// The strip follows the drag, but the first item goes no further right than LeftSpring and the last
+        /// no further left than RightSpring.
+        /// </summary>
         private void OnDrag(Vector2 delta)
         {
             if (IsManipulationsEnabled)
             {
-                Strip.transform.localPosition += new Vector3(delta.x * ScaleCoeffForDrag, 0);
+                var position = Strip.transform.localPosition + new Vector3(delta.x * ScaleCoeffForDrag, 0);
+                if (delta.x > 0)
+                {
+                    position.x = Mathf.Min(position.x, LeftSpring.transform.localPosition.x);
+                }
+                else if (_items.Count > 0)
+                {
+                    float lastItemX = _items[_items.Count - 1].transform.localPosition.x * Strip.transform.localScale.x;
+                    position.x = Mathf.Max(position.x, RightSpring.transform.localPosition.x - lastItemX);
+                }
+                Strip.transform.localPosition = position;
             }
         }
     }
