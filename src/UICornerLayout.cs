@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Assets.CyneTec.Unity3D.ResourcesHelpers;
 using ScaleMode = Assets.CyneTec.Unity3D.NGUI.Layout.ScaleMode;
+
 /// <summary>
 /// Sizes a widget and places it in one corner of its parent. Size and margin scale from a 648x388
 /// reference.

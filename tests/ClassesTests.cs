@@ -90,6 +90,17 @@ namespace Tests
         }
 
         [Fact]
+        public void EasyLevelsPiecesShowTheAnswerThroughTheColouredPiecesShader()
+        {
+            Scenes.Load("Classes");
+            Run.Commands("click LevelButton", "click easyButton", "wait 0.6", "click PlayButton", "click CategoryTile(Clone)#0", "wait 0.1");
+            var game = (GamePage) ApplicationBase.NavigationController.CurrentPage;
+
+            Assert.All(Task(game).Pieces, p => Assert.Equal("Unlit/Transparent Colored Pieces", p.ImageTexture.material.shader.name));
+            Assert.All(Task(game).Pieces, p => Assert.Same(game.AnswerLayoutTexture.mainTexture, p.ImageTexture.material.GetTexture("_ColoredTex")));
+        }
+
+        [Fact]
         public void PiecesStartInTwoColumnsAndSnapOnlyWithinTheSnapDistance()
         {
             var task = Task(OpenGame());

@@ -28,7 +28,6 @@ namespace Tests
             string output = string.Concat(PuzzleGameTests.Pieces(game).Select(p => PuzzleGameTests.Drag(p, p.DestinationPoint))) + Run.Commands("wait 2.1");
 
             Assert.Contains("Task done on PuzzleGamePage: rewards shown", output);
-            Assert.True(game.PreschoolPuzzlesTasksManager.RewardsShown);
         }
 
         [Fact]

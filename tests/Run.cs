@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using Host;
 using Xunit.Sdk;
 
@@ -11,6 +12,13 @@ namespace Tests
     /// <summary>Drives a running program through the host's commands and collects what it prints.</summary>
     public static class Run
     {
+        /// <summary>The game runs in its project folder, src/, as in Unity.</summary>
+        [ModuleInitializer]
+        internal static void RunInTheProjectFolder()
+        {
+            Directory.SetCurrentDirectory(Path.Combine(AppContext.BaseDirectory, "..", "..", "..", "..", "src"));
+        }
+
         public static string Commands(params string[] lines)
         {
             return Output(() => Array.ForEach(lines, line => Host.Commands.Execute(line)));

@@ -36,7 +36,7 @@ namespace Host
         /// <summary>The news stand-in: a folder that holds BuildName/ShortName/notification.json.</summary>
         public static string NewsFolder
         {
-            get { return Path.GetFullPath(Path.Combine(Resources.Root, "..", "..", "..", "stubs", "News")) + "/"; }
+            get { return Path.GetFullPath(Path.Combine("..", "stubs", "News")) + "/"; }
         }
 
         /// <summary>Builds the program's scene inactive; Start activates it and runs its frames until the splash has hidden into the start page, then its first frames.</summary>

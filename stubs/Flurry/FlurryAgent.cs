@@ -3,7 +3,9 @@ using System;
 
 public class FlurryAgent
 {
-    public static FlurryAgent Instance { get; } = new FlurryAgent();
+    private static readonly FlurryAgent _instance = new FlurryAgent();
+
+    public static FlurryAgent Instance { get { return _instance; } }
 
     public void onStartSession(string apiKey)
     {

@@ -2,6 +2,7 @@
 // would open; no other app is installed, no purchase is paid and no promo code is accepted.
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using Assets.CyneTec.Unity3D.MoreGames;
 using UnityEngine;
 
@@ -51,7 +52,7 @@ namespace Assets.CyneTec.Unity3D.NativePlugins
 
         public uint CountInstalledApps(IEnumerable<string> appIds)
         {
-            return 0;
+            return (uint) appIds.Count(IsAppInstalled);
         }
 
         public bool IsAppInstalled(string appId)

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's assets: Resources read from src/Assets/Resources, textures with the size
+// Stand-in for the Unity engine's assets: Resources read from Assets/Resources of the working folder (src/), textures with the size
 // read from their PNG files, sound clips with the length read from their WAV files, WWW for files and http
 // on this machine, and an AudioSource that prints what it plays (there is no sound device).
 using System;
@@ -114,24 +114,8 @@ namespace UnityEngine
     {
         private static readonly Dictionary<string, Object> Loaded = new Dictionary<string, Object>();
 
-        /// <summary>The Resources folder: src/Assets/Resources, found upwards from the program or the working folder.</summary>
-        public static string Root = FindRoot();
-
-        private static string FindRoot()
-        {
-            foreach (var start in new[] { AppContext.BaseDirectory, Directory.GetCurrentDirectory() })
-            {
-                for (var dir = new DirectoryInfo(start); dir != null; dir = dir.Parent)
-                {
-                    var candidate = Path.Combine(dir.FullName, "src", "Assets", "Resources");
-                    if (Directory.Exists(candidate))
-                    {
-                        return candidate;
-                    }
-                }
-            }
-            return Path.Combine("src", "Assets", "Resources");
-        }
+        /// <summary>The Resources folder of the project folder, which is the working folder, as in the editor.</summary>
+        private static readonly string Root = Path.Combine("Assets", "Resources");
 
         public static T Load<T>(string path) where T : Object
         {

@@ -91,8 +91,6 @@ namespace UnityEngine
         internal readonly List<Component> Components = new List<Component>();
         internal bool ActiveSelf = true;
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name)
         {
             this.name = name;

@@ -58,7 +58,7 @@ namespace Assets.Classes.Models
 			var piece = texture.mainTexture;
 			var answerTexture = answer.mainTexture;
 			var inAnswer = Pieces[index].Point - _offset;
-			var material = new Material(Shader.Find("Unlit/Transparent Colored"));
+			var material = new Material(Shader.Find("Unlit/Transparent Colored Pieces"));
 			material.SetTexture("_ColoredTex", answerTexture);
 			material.SetTextureScale("_ColoredTex", new Vector2((float)piece.width / answerTexture.width, (float)piece.height / answerTexture.height));
 			material.SetTextureOffset("_ColoredTex", new Vector2(inAnswer.x / answerTexture.width, (answerTexture.height - piece.height - inAnswer.y) / answerTexture.height));

@@ -11,8 +11,9 @@ using Assets.CyneTec.Unity3D.NativePlugins;
 using Assets.CyneTec.Unity3D.Pages;
 using Assets.CyneTec.Unity3D.StandardClassesExtended;
 using Assets.CyneTec.Unity3D.Timer;
-using UnityEngine;
 using preschoolPuzzles.Scripts;
+using UnityEngine;
+
 namespace Assets.Classes.Pages
 {
 	public class GamePage : GamePageBase

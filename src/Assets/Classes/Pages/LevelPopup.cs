@@ -2,8 +2,9 @@ using System;
 using System.Collections.Generic;
 using Assets.CyneTec.Unity3D.Layout;
 using Assets.CyneTec.Unity3D.Popup;
-using UnityEngine;
 using preschoolPuzzles.Scripts;
+using UnityEngine;
+
 namespace Assets.Classes.Pages
 {
 	public class LevelPopup : PopUpBase

@@ -1,6 +1,7 @@
 using Assets.CyneTec.Unity3D.MoreGames;
-using Assets.CyneTec.Unity3D.Pages;
 using Assets.CyneTec.Unity3D.NGUI.MoreGames;
+using Assets.CyneTec.Unity3D.Pages;
+
 namespace Assets.Classes.Pages
 {
     /// <summary>

@@ -13,8 +13,9 @@ namespace Assets.CyneTec.Unity3D.Animations
     {
         private bool _isRunning;
         private double _elapsed;
+        private readonly List<DoubleAnimation> _children = new List<DoubleAnimation>();
 
-        public List<DoubleAnimation> Children { get; } = new List<DoubleAnimation>();
+        public List<DoubleAnimation> Children { get { return _children; } }
 
         public event EventHandler Completed;
 

@@ -36,10 +36,5 @@ namespace Assets.CyneTec.Unity3D.LocalStorage
         {
             return GetInt(key, defaultValue ? 1 : 0) != 0;
         }
-
-        protected void SetBool(string key, bool value)
-        {
-            SetInt(key, value ? 1 : 0);
-        }
     }
 }

@@ -10,7 +10,9 @@ namespace Assets.CyneTec.Unity3D.Modulario
     /// </summary>
     public class ModulesManager
     {
-        public static ModulesManager Instance { get; } = new ModulesManager();
+        private static readonly ModulesManager _instance = new ModulesManager();
+
+        public static ModulesManager Instance { get { return _instance; } }
 
         public TasksManagerBase ModuleTasksManager;
 

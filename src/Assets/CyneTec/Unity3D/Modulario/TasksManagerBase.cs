@@ -10,8 +10,6 @@ namespace Assets.CyneTec.Unity3D.Modulario
     {
         private PageBase _page;
 
-        public bool RewardsShown { get; private set; }
-
         public abstract void OnGameFinish();
 
         public void SetPageBase(PageBase page)
@@ -24,7 +22,6 @@ namespace Assets.CyneTec.Unity3D.Modulario
         /// </summary>
         protected void ShowRewards()
         {
-            RewardsShown = true;
             Debug.Log("Task done on " + _page.gameObject.name + ": rewards shown");
         }
     }

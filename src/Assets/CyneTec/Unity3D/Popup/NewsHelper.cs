@@ -12,11 +12,12 @@ namespace Assets.CyneTec.Unity3D.Popup
     public class NewsHelper : NotifyBase
     {
         private const string ShownKey = "News.ShownId";
+        private static readonly NewsHelper _instance = new NewsHelper();
         private string _id;
         private string _text;
         private string _link;
 
-        public static NewsHelper Instance { get; } = new NewsHelper();
+        public static NewsHelper Instance { get { return _instance; } }
 
         public Texture Image { get; private set; }
 

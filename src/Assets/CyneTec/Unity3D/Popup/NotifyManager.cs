@@ -8,11 +8,13 @@ namespace Assets.CyneTec.Unity3D.Popup
     /// </summary>
     public class NotifyManager
     {
-        public List<NotifyBase> Notifies { get; private set; } = new List<NotifyBase>();
+        private List<NotifyBase> _notifies = new List<NotifyBase>();
+
+        public List<NotifyBase> Notifies { get { return _notifies; } }
 
         public void Init()
         {
-            Notifies = Notifies.OrderByDescending(n => n.Status).ThenByDescending(n => n.Priority).ToList();
+            _notifies = _notifies.OrderByDescending(n => n.Status).ThenByDescending(n => n.Priority).ToList();
         }
 
         public void ShowPopUps()

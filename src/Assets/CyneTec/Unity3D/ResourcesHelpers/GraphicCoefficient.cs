@@ -18,12 +18,11 @@ namespace Assets.CyneTec.Unity3D.ResourcesHelpers
         }
 
         /// <summary>
-        /// A relative path is taken from the project folder that holds Assets.
+        /// A relative path is taken from the project folder that holds Assets, the game's working folder.
         /// </summary>
         public static float GetCoefficient(string scalingRulesPath)
         {
-            string projectFolder = Directory.GetParent(Resources.Root).Parent.FullName;
-            var rules = JSONObject.Parse(File.ReadAllText(Path.Combine(projectFolder, scalingRulesPath))).GetArray("rules");
+            var rules = JSONObject.Parse(File.ReadAllText(scalingRulesPath)).GetArray("rules");
             float coefficient = 1;
             foreach (var rule in rules)
             {

@@ -3,9 +3,12 @@ using UnityEngine;
 
 namespace Assets.CyneTec.Unity3D.StandardClassesExtended
 {
+    /// <summary>
+    /// Helpers on GameObject and lists.
+    /// </summary>
     public static class StandardClassesExtensions
     {
-        private static readonly System.Random Random = new System.Random();
+        private static readonly System.Random _random = new System.Random();
 
         /// <summary>
         /// Destroys every child of the object, leaving the object itself.
@@ -25,7 +28,7 @@ namespace Assets.CyneTec.Unity3D.StandardClassesExtended
         {
             for (var i = list.Count - 1; i > 0; i--)
             {
-                var j = Random.Next(i + 1);
+                var j = _random.Next(i + 1);
                 var item = list[i];
                 list[i] = list[j];
                 list[j] = item;

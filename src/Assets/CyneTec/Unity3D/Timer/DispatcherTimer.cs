@@ -10,9 +10,10 @@ namespace Assets.CyneTec.Unity3D.Timer
     {
         private bool _isRunning;
         private double _elapsed;
+        private bool _isLooped = true;
 
         public TimeSpan Interval { get; set; }
-        public bool IsLooped { get; set; } = true;
+        public bool IsLooped { get { return _isLooped; } set { _isLooped = value; } }
         /// <summary>
         /// Removes the component when it is disabled, e.g. when its page is hidden.
         /// </summary>

@@ -1,11 +1,12 @@
 using System;
 using System.Collections.Generic;
+using Assets.CyneTec.Unity3D.Layout;
 using Assets.CyneTec.Unity3D.NGUI.Layout;
 using Assets.CyneTec.Unity3D.NGUI.Popup;
 using NGUI.Scripts.Internal;
 using NGUI.Scripts.UI;
 using UnityEngine;
-using Assets.CyneTec.Unity3D.Layout;
+
 namespace preschoolPuzzles.Scripts.Pages.Menu
 {
     /// <summary>
