@@ -48,24 +48,11 @@ namespace Tests
             Assert.Equal(new Vector3(72, 72), next.GetComponent<BoxCollider>().size);
         }
 
-        [Fact]
-        public void WorkedExamplesOfTheComments()
-        {
-            SetScreen(1000, 776);
-            var byHeight = Laid(Corner(Position.LeftBottom, ScaleMode.ScreenHeight, BoxColliderExtension.EquallyAndFillCorner));
-            Assert.Equal(92, byHeight.GetComponent<UISprite>().width);
-            Assert.Equal(new Vector3(92 + 40, 92 + 40), byHeight.GetComponent<BoxCollider>().size);
-
-            SetScreen(648, 388);
-            var rightTop = Laid(Corner(Position.RightTop, ScaleMode.MinOfWidthAndHeight));
-            Assert.Equal(new Vector3(291, 161), rightTop.transform.localPosition);
-            SetScreen(1024, 768);
-        }
-
         [Theory]
         [InlineData(Position.LeftBottom, -291, -161)]
         [InlineData(Position.LeftTop, -291, 161)]
         [InlineData(Position.RightBottom, 291, -161)]
+        [InlineData(Position.RightTop, 291, 161)]
         public void EachCornerOfTheScreen(Position corner, float x, float y)
         {
             SetScreen(648, 388);
@@ -74,14 +61,14 @@ namespace Tests
         }
 
         [Theory]
-        [InlineData(ScaleMode.ScreenWidth, 92)]
-        [InlineData(ScaleMode.ScreenHeight, 46)]
-        [InlineData(ScaleMode.MinOfWidthAndHeight, 46)]
-        [InlineData(ScaleMode.MaxOfWidthAndHeight, 92)]
-        [InlineData(ScaleMode.BasedOnOtherWidgetKeepingRatio, 138)]
-        public void EachScaleMode(ScaleMode mode, int size)
+        [InlineData(ScaleMode.ScreenWidth, 1296, 388, 92)]
+        [InlineData(ScaleMode.ScreenHeight, 1296, 388, 46)]
+        [InlineData(ScaleMode.MinOfWidthAndHeight, 1296, 388, 46)]
+        [InlineData(ScaleMode.MaxOfWidthAndHeight, 648, 776, 92)]
+        [InlineData(ScaleMode.BasedOnOtherWidgetKeepingRatio, 1296, 388, 138)]
+        public void EachScaleMode(ScaleMode mode, int screenWidth, int screenHeight, int size)
         {
-            SetScreen(1296, 388);
+            SetScreen(screenWidth, screenHeight);
             var layout = Corner(Position.LeftBottom, mode);
             layout.BaseWidget = new GameObject("Base").AddComponent<UISprite>();
             layout.BaseWidget.width = 648 * 3;
@@ -93,6 +80,7 @@ namespace Tests
         [InlineData(BoxColliderExtension.None, 46, 0, 0)]
         [InlineData(BoxColliderExtension.Equally, 55.2f, 0, 0)]
         [InlineData(BoxColliderExtension.FillCorner, 56, 5, -5)]
+        [InlineData(BoxColliderExtension.EquallyAndFillCorner, 66, 0, 0)]
         public void EachColliderMode(BoxColliderExtension mode, float size, float centerX, float centerY)
         {
             SetScreen(648, 388);
@@ -103,8 +91,10 @@ namespace Tests
             SetScreen(1024, 768);
         }
 
-        [Fact]
-        public void ParentWidgetComesBeforeThePanelAndLayoutFollowsTheScreenUnlessRunOnce()
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void ParentWidgetComesBeforeThePanelAndLayoutFollowsTheScreenUnlessRunOnce(bool runOnlyOnce)
         {
             SetScreen(648, 388);
             var layout = Corner(Position.RightTop, ScaleMode.MinOfWidthAndHeight);
@@ -113,13 +103,14 @@ namespace Tests
             layout.ParentWidget = new GameObject("Parent").AddComponent<UISprite>();
             layout.ParentWidget.width = 400;
             layout.ParentWidget.height = 300;
-            layout.RunOnlyOnce = false;
+            layout.RunOnlyOnce = runOnlyOnce;
             Laid(layout);
             Assert.Equal(new Vector3(200 - 33, 150 - 33), layout.transform.localPosition);
 
             layout.ParentWidget = null;
+            SetScreen(1296, 776);
             PlayerLoop.Update(0.02f);
-            Assert.Equal(new Vector3(100 - 33, 50 - 33), layout.transform.localPosition);
+            Assert.Equal(runOnlyOnce ? new Vector3(200 - 33, 150 - 33) : new Vector3(100 - 66, 50 - 66), layout.transform.localPosition);
             SetScreen(1024, 768);
         }
 

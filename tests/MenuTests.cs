@@ -91,20 +91,5 @@ namespace Tests
             var layouts = new[] { "FullVersionLayout", "FreeVersionLayout", "FullWithoutExternalLinksLayout", "FreeWithoutExternalLinksLayout" };
             Assert.Equal(new[] { layout }, System.Array.FindAll(layouts, Run.Shown));
         }
-
-        [Theory]
-        [InlineData(DifficultyLevel.easy, "cat_layout", true)]
-        [InlineData(DifficultyLevel.hard, "cat_outline", false)]
-        public void ChosenLevelSetsThePuzzlesLook(DifficultyLevel level, string layoutTexture, bool truecolor)
-        {
-            Scenes.Load("preschoolPuzzles");
-            Application.AppOptions.DifficultyLevel = (int) level;
-
-            Run.Commands("click PlayButton");
-
-            var game = ApplicationBase.NavigationController.CurrentPage.GetComponent<preschoolPuzzles.Scripts.Pages.PuzzleGamePage>();
-            Assert.Equal(layoutTexture, game.PuzzleLayoutTexture.mainTexture.name);
-            Assert.Equal(truecolor, Commands.Find("cat_part_1").GetComponent<UITexture>().material != null);
-        }
     }
 }

@@ -88,6 +88,8 @@ namespace Tests
             Assert.Equal(pieces.Max(p => p.View.depth), top.View.depth);
             Assert.Equal(new Vector3(-Screen.width / 2, Screen.height / 2), top.View.transform.localPosition);
             Assert.All(pieces.Where(p => p != top), p => Assert.Equal((Vector3) place, p.View.transform.localPosition));
+            Run.Commands(Touch("move", new Vector2(2000, -2000)));
+            Assert.Equal(new Vector3(Screen.width / 2 - top.View.width, -Screen.height / 2 + top.View.height), top.View.transform.localPosition);
             Assert.False(game.Buttons.activeSelf);
         }
 
@@ -113,6 +115,7 @@ namespace Tests
         {
             var easy = Open(DifficultyLevel.easy);
             Assert.All(Pieces(easy), p => Assert.Same(easy.AnswerLayoutTexture.mainTexture, p.View.material.GetTexture("_ColoredTex")));
+            Assert.Equal("cat_layout", easy.PuzzleLayoutTexture.mainTexture.name);
 
             var hard = Open(DifficultyLevel.hard);
             Assert.All(Pieces(hard), p => Assert.Null(p.View.material));

@@ -35,6 +35,7 @@ namespace Tests
         public void ClickedRibbonOpensAndAnOpenCategoryLoadsItsPuzzle()
         {
             var game = OpenGame();
+            float closedY = game.CategoriesPanel.transform.localPosition.y;
 
             Run.Commands("click Ribbon", "wait 0.6");
             Assert.True(game.CategoriesPanel.IsOpened);
@@ -43,8 +44,11 @@ namespace Tests
             Assert.Equal("ball", game.AnswerLayoutTexture.mainTexture.name);
             Assert.Equal("selected_background", Background(1));
             Assert.Equal("normal_background", Background(0));
-            Run.Commands("touch 1 down 500 300", "touch 1 up 500 300", "wait 0.6");
+            Run.Commands("touch 1 down 500 300", "wait 0.6", "drag Ribbon 0 -80");
             Assert.False(game.CategoriesPanel.IsOpened);
+            Assert.Equal(closedY, game.CategoriesPanel.transform.localPosition.y);
+            Run.Commands("touch 1 up 500 300", "drag Ribbon 0 -80");
+            Assert.Equal(closedY - 80, game.CategoriesPanel.transform.localPosition.y);
         }
 
         [Fact]

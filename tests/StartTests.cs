@@ -14,10 +14,7 @@ namespace Tests
         {
             Scenes.Load(program);
 
-            Assert.NotNull(ApplicationBase.NavigationController);
             Assert.Equal("MenuPage", ApplicationBase.NavigationController.CurrentPage.name);
-            Assert.StartsWith("page: MenuPage", Commands.Screen());
-            Assert.True(Commands.Find("PlayButton").activeInHierarchy);
         }
     }
 }

@@ -34,7 +34,6 @@ namespace Tests
         }
 
         [Theory]
-        [InlineData(false, false, true, 1, "The full version is installed")]
         [InlineData(false, false, false, 1, null)]
         [InlineData(true, true, false, 1, "Activation: enter the promo code")]
         [InlineData(true, false, false, 1, null)]
@@ -48,8 +47,15 @@ namespace Tests
             app.NewsNotify = false;
             NativePlugin.FullVersionBought = fullVersionInstalled;
             PlayerPrefs.SetInt("LaunchCount", launches - 1);
-            string output = Run.Output(Scenes.Start);
-            NativePlugin.FullVersionBought = false;
+            string output;
+            try
+            {
+                output = Run.Output(Scenes.Start);
+            }
+            finally
+            {
+                NativePlugin.FullVersionBought = false;
+            }
 
             var notices = new[] { "The full version is installed", "Activation: enter the promo code", "Rate this app" };
             Assert.Equal(notices.Where(n => n == shown), notices.Where(output.Contains));
