@@ -250,12 +250,18 @@ namespace UnityEngine
     {
         internal readonly List<Transform> Children = new List<Transform>();
         private Transform _parent;
+        private Vector3 _localScale = Vector3.one;
 
         public Vector3 localPosition { get; set; }
-        public Vector3 localScale { get; set; } = Vector3.one;
         public Vector3 localEulerAngles { get; set; }
         public int childCount { get { return Children.Count; } }
         public Transform GetChild(int index) { return Children[index]; }
+
+        public Vector3 localScale
+        {
+            get { return _localScale; }
+            set { _localScale = value; }
+        }
 
         public Transform parent
         {

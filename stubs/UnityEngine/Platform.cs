@@ -3,15 +3,26 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using System.Text.Json;
 
 namespace UnityEngine
 {
     public static class Screen
     {
-        public static int width { get; set; } = 1024;
-        public static int height { get; set; } = 768;
+        private static int _width = 1024;
+        private static int _height = 768;
+
+        public static int width
+        {
+            get { return _width; }
+            set { _width = value; }
+        }
+
+        public static int height
+        {
+            get { return _height; }
+            set { _height = value; }
+        }
     }
 
     public enum TouchPhase
@@ -101,7 +112,7 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Preferences kept in memory; once the host has opened the program's file, Save (and quitting) writes them to it,
+    /// Preferences kept in memory; once the host has opened the program's file, each Save writes them to it,
     /// as the engine keeps them between starts.
     /// </summary>
     public static class PlayerPrefs
@@ -124,10 +135,10 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Host side: reads the program's file, unity3d/PROGRAM/prefs in the user's application-data folder, where Save writes.</summary>
+        /// <summary>Host side: reads the program's file, unity3d/PROGRAM/prefs in the user's application-data folder (made if missing), where Save writes.</summary>
         public static void Open(string program)
         {
-            _file = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "unity3d", program, "prefs");
+            _file = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.Create), "unity3d", program, "prefs");
             _values = File.Exists(_file) ? JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(_file)) : new Dictionary<string, string>();
         }
     }
