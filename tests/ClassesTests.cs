@@ -118,14 +118,19 @@ namespace Tests
         }
 
         [Fact]
-        public void NextAndPreviousGoThroughTheCategorysPuzzlesWrapping()
+        public void NextAndPreviousGoThroughTheCategorysPuzzlesWrappingAndStopTheAnswersFade()
         {
             var game = OpenGame();
+            Task(game).Pieces.ToList().ForEach(p => Drag(p, p.DestinationPoint));
+            Run.Commands("wait 2.1");
 
             Run.Commands("click NextButton");
             Assert.Equal("dog", game.AnswerLayoutTexture.mainTexture.name);
-            Run.Commands("click NextButton");
+            Task(game).Pieces.ToList().ForEach(p => Drag(p, p.DestinationPoint));
+            Run.Commands("wait 1", "click NextButton", "wait 1.1");
             Assert.Equal("cat", game.AnswerLayoutTexture.mainTexture.name);
+            Assert.Equal(0, game.AnswerLayoutTexture.alpha);
+            Assert.Equal("", game.AnswerLabel.text);
             Run.Commands("click PrevButton");
             Assert.Equal("dog", game.AnswerLayoutTexture.mainTexture.name);
         }
@@ -136,9 +141,9 @@ namespace Tests
             var game = OpenGame();
             var panel = game.CategoriesPanel;
 
-            Run.Commands("drag Ribbon 0 -80");
+            Run.Commands("press Ribbon", "drag Ribbon 0 -80");
             Assert.False(panel.IsOpened);
-            Run.Commands("drag Ribbon 0 -20", "wait 0.6");
+            Run.Commands("drag Ribbon 0 -20", "wait 0.6", "release Ribbon", "wait 0.6");
             Assert.True(panel.IsOpened);
             Run.Commands("click Category(Clone)#1");
             Assert.Equal("ball", game.AnswerLayoutTexture.mainTexture.name);

@@ -127,8 +127,8 @@ namespace Tests
         }
 
         [Theory]
-        [InlineData(false, false, 700f / 768)]
-        [InlineData(false, true, 1000f / 1024)]
+        [InlineData(false, false, 1000f / 1024)]
+        [InlineData(false, true, 700f / 768)]
         [InlineData(true, false, 1)]
         public void SmartScalerUsesTheGraphicCoefficientInsideTheWorkArea(bool smart, bool uniform, float scale)
         {

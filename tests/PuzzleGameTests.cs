@@ -31,10 +31,14 @@ namespace Tests
             return string.Format(CultureInfo.InvariantCulture, "touch 1 {0} {1} {2}", phase, local.x + Screen.width / 2 + 5, local.y + Screen.height / 2 - 5);
         }
 
-        /// <summary>Picks the piece up where it lies and moves it to the target; the check for snapping comes with the next move.</summary>
+        /// <summary>Picks the piece up where it lies, moves it to the target and lifts the finger there on the very next frame.</summary>
         internal static string Drag(PuzzlePiece piece, Vector2 target)
         {
-            return Run.Commands(Touch("down", piece.View.transform.localPosition), Touch("move", target), Touch("move", target), Touch("up", target));
+            return Run.Commands(Touch("down", piece.View.transform.localPosition), Touch("move", target)) + Run.Output(() =>
+            {
+                Input.SetTouch(1, TouchPhase.Ended, Input.touches[0].position);
+                PlayerLoop.Update(Commands.FrameTime);
+            });
         }
 
         [Fact]

@@ -104,12 +104,12 @@ namespace Assets.Classes.Pages
         }
 
         /// <summary>
-        /// Press toggles by calling the animation for the state it is in: opened calls
-        /// OpenAnimation, closed calls CloseAnimation.
+        /// Acts on release only, so the drag that follows a press is taken; the release snaps the
+        /// panel to the state it is in: opened calls OpenAnimation, closed calls CloseAnimation.
         /// </summary>
         private void PressCategoriesPanel(GameObject go, bool state)
         {
-            if (_ranAnimation)
+            if (_ranAnimation || state)
                 return;
             
             if (IsOpened)

@@ -26,6 +26,7 @@ namespace Assets.Classes.Pages
 		private PuzzleTask _currentPuzzleTask;
 		private bool _animationRun;
 		private Storyboard _backgroundAnimation;
+		private Storyboard _answerAnimation;
 		private string _layoutTypeSuffix;
 		private bool _canSoundPuzzleName = true;
 		private string _categoryName;
@@ -44,7 +45,6 @@ namespace Assets.Classes.Pages
 		public override void NextTask()
 		{
 			_puzzleTaskFactory.CurrentTaskIndex++;
-			_currentPuzzleTask = _puzzleTaskFactory.GetCurrentPuzzleTask();
 
 			LoadPuzzleTask();
 		}
@@ -52,10 +52,8 @@ namespace Assets.Classes.Pages
 		public override void PrevTask()
 		{
 			_puzzleTaskFactory.CurrentTaskIndex--;
-			// The index is read back through the factory rather than kept here, so any clamping or
-			// wrapping done by the setter applies to the task that gets loaded.
-			_currentPuzzleTask = _puzzleTaskFactory.GetCurrentPuzzleTask();
-
+			// LoadPuzzleTask reads the index back through the factory rather than keeping it here, so
+			// any clamping or wrapping done by the setter applies to the task that gets loaded.
 			LoadPuzzleTask();
 		}
 
@@ -70,7 +68,7 @@ namespace Assets.Classes.Pages
 			PuzzleLayoutTexture.alpha = 1;
 			Controls.SetActive(true);
 
-			var storyboard = gameObject.GetComponent<Storyboard>();
+			var storyboard = _answerAnimation;
 
 			if (storyboard != null)
 			{
@@ -102,8 +100,9 @@ namespace Assets.Classes.Pages
 		private void LoadPuzzleTask()
 		{
 			// Unloading first stops a running reveal animation and clears pointer captures, so no
-			// handler touches pieces of the previous task.
+			// handler touches pieces of the previous task; the next task is taken after it.
 			UnloadPuzzleTask();
+			_currentPuzzleTask = _puzzleTaskFactory.GetCurrentPuzzleTask();
 			_isFirstPiece = true;
 			AnswerLayoutTexture.LoadTexture("Images/Puzzles/" + _currentPuzzleTask.Name);
 			AnswerLayoutTexture.SetScale(AnswerLayoutTexture.mainTexture.GetScale() * Stretch.FindLayoutScaleCoefficient(PuzzlePiece.PuzzleLayoutSize));
@@ -216,7 +215,6 @@ namespace Assets.Classes.Pages
 			_categoryName = category;
 			_puzzleTaskFactory = new PuzzleTaskFactory(_categoryName);
 			_layoutTypeSuffix = Application.Application.AppOptions.DisplayInnerBordes ? "_layout" : "_outline";
-			_currentPuzzleTask = _puzzleTaskFactory.GetCurrentPuzzleTask();
 			LoadPuzzleTask();
 			FollowManipulationReporter();
 			CategoriesPanel.SelectCategory(_categoryName, false);
@@ -267,7 +265,12 @@ namespace Assets.Classes.Pages
 				return;
 			}
 			_animationRun = true;
-			var storyboard = gameObject.AddComponent<Storyboard>();
+			if (_answerAnimation != null)
+			{
+				Destroy(_answerAnimation);
+			}
+			_answerAnimation = gameObject.AddComponent<Storyboard>();
+			var storyboard = _answerAnimation;
 			var duration = TimeSpan.FromMilliseconds(durationMilisec);
 			var alphaAnim = new DoubleAnimation() { To = 1, Duration = duration };
 

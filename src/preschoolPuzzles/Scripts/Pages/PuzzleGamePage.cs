@@ -249,6 +249,9 @@ namespace preschoolPuzzles.Scripts.Pages {
                 return;
             }
             _animationRun = true;
+            if (_piecesAlphaAnimation != null) {
+                Destroy(_piecesAlphaAnimation);
+            }
             _piecesAlphaAnimation = gameObject.AddComponent<Storyboard>();
             var duration = TimeSpan.FromMilliseconds(durationMilisec);
             var alphaAnimation = new DoubleAnimation {From = 0, To = 1, Duration = duration};
@@ -308,10 +311,10 @@ namespace preschoolPuzzles.Scripts.Pages {
                 pointers.Where(p => p.Action == PointerActionEnum.Move && activePointerIds.Contains(p.Id));
             foreach (var pointer in movedPointers) {
                 var piece = ActivePointersPiecesMap[pointer.Id];
-                // The snap check uses the piece's position from the previous move. A drag ending
-                // inside the distance snaps on the next move event.
+                // The snap check uses the position this move has just reached, so a drag ending
+                // inside the distance snaps at once.
+                piece.MoveTo(pointer.Position + piece.HookDelta);
                 if (!piece.IsNearlyDestinationPosition(_scaledSnapEpsilon)) {
-                    piece.MoveTo(pointer.Position + piece.HookDelta);
                     continue;
                 }
                 piece.Snap();

@@ -152,8 +152,8 @@ namespace Assets.CyneTec.Unity3D.ChildLock
 	            UpdatePosition(buttonWidget);
 	        };
     
-	        // Each call adds a new Storyboard component; _scalingStoryboard refers only to the
-	        // latest one.
+	        // Each call replaces the previous Storyboard component with a new one.
+	        if (_scalingStoryboard)     Destroy(_scalingStoryboard);
 	        _scalingStoryboard = gameObject.AddComponent<Storyboard>();
 				
 			_scalingStoryboard.Children.Add(scaleAnimatonForMsg);
@@ -208,7 +208,11 @@ namespace Assets.CyneTec.Unity3D.ChildLock
 
 		private void ReNewHideAnimation()
 		{
-			if (_hideStoryboard)		_hideStoryboard.Stop();
+			if (_hideStoryboard)
+			{
+				_hideStoryboard.Stop();
+				Destroy(_hideStoryboard);
+			}
 
 			// A notice shown again mid-fade becomes fully opaque.
 			_panel.alpha = 1;

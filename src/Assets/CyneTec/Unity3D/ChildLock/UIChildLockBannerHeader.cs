@@ -119,7 +119,11 @@ namespace Assets.CyneTec.Unity3D.ChildLock
 
         private void ReNewHideAnimation()
         {
-            if (_storyboard)		_storyboard.Stop();
+            if (_storyboard)
+            {
+                _storyboard.Stop();
+                Destroy(_storyboard);
+            }
 
             _myPanel.alpha = 1;
             ContentPanel.alpha = 1;

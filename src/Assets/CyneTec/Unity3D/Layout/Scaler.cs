@@ -64,8 +64,8 @@ namespace Assets.CyneTec.Unity3D.Layout
 
         float GetSimpleScaleCoefficient()
         {
-            if (IsUniform) return Stretch.FindScaleCoefficient(Container.GetViewSize(), SourceSize);
-            else return Stretch.FindScaleCoefficientUniform(Container.GetViewSize(), SourceSize);
+            if (IsUniform) return Stretch.FindScaleCoefficientUniform(Container.GetViewSize(), SourceSize);
+            else return Stretch.FindScaleCoefficient(Container.GetViewSize(), SourceSize);
             
         }
 

@@ -178,9 +178,9 @@ namespace preschoolPuzzles.Scripts.Pages.Game
 
             //raspiske dlya kartinok
             int count = pieces.Count;
-            // Rounds an odd count up to even before dividing; with 5 pieces and 2 columns that
+            // Rounds the rows up so every piece has a place; with 5 pieces and 2 columns that
             // gives 3 rows. pieces[0] below needs at least one piece.
-            int countStrings = (count % 2 == 0 ? count : count + 1) / CountColumns;
+            int countStrings = (count + CountColumns - 1) / CountColumns;
             int maxHeight = pieces[0].View.height;
 
             for (int i = 1; i < pieces.Count; i++)
