@@ -187,7 +187,7 @@ namespace Assets.Classes.Pages
 		{
 			base.OnNavigatedFrom();
 			Application.Application.MediaPlayer.StopAllSounds();
-			Application.Application.MediaPlayer.Finalize();
+			Application.Application.MediaPlayer.Clear();
 			UnfollowManipulationReporter();
 		}
 
@@ -234,7 +234,7 @@ namespace Assets.Classes.Pages
 			base.Awake();
 			var virtualResolution = new Vector2(640, 480);
 
-			var labelScale = Stretch.FindScaleCoefficient(Stretch.ScreenSize, virtualResolution);
+			var labelScale = Stretch.FindScaleCoefficientUniformToFill(Stretch.ScreenSize, virtualResolution);
 			
 			AnswerLabel.transform.localScale *= labelScale;
 			

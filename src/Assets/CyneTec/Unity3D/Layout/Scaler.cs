@@ -65,7 +65,7 @@ namespace Assets.CyneTec.Unity3D.Layout
         float GetSimpleScaleCoefficient()
         {
             if (IsUniform) return Stretch.FindScaleCoefficientUniform(Container.GetViewSize(), SourceSize);
-            else return Stretch.FindScaleCoefficient(Container.GetViewSize(), SourceSize);
+            else return Stretch.FindScaleCoefficientUniformToFill(Container.GetViewSize(), SourceSize);
             
         }
 

@@ -13,14 +13,6 @@ namespace Assets.CyneTec.Unity3D.Layout
         }
 
         /// <summary>
-        /// The older name of FindScaleCoefficientUniformToFill: the source covers the size.
-        /// </summary>
-        public static float FindScaleCoefficient(Vector2 size, Vector2 sourceSize)
-        {
-            return FindScaleCoefficientUniformToFill(size, sourceSize);
-        }
-
-        /// <summary>
         /// The smaller ratio: the whole source fits inside the size, e.g. 1000x500 in 2000x2000 gives 2.
         /// </summary>
         public static float FindScaleCoefficientUniform(Vector2 size, Vector2 sourceSize)

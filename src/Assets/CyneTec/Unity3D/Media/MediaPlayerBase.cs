@@ -66,14 +66,6 @@ namespace Assets.CyneTec.Unity3D.Media
             }
         }
 
-        /// <summary>
-        /// The older apps' name for Clear.
-        /// </summary>
-        public void Finalize()
-        {
-            Clear();
-        }
-
         private static AudioClip Load(string soundName)
         {
             return Resources.Load<AudioClip>(SoundsFolder + soundName);
