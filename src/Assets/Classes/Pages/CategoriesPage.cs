@@ -32,10 +32,10 @@ namespace Assets.Classes.Pages
 
             var categories = CategoryModel.GetCategories();
             
-            foreach (var categoryName in categories)
+            foreach (var categoryModel in categories)
             {
                 // Copied per iteration so each click handler keeps its own category name.
-                var immutableName = categoryName.InternalName;
+                var immutableName = categoryModel.InternalName;
                 var obj = NGUITools.AddChild(ListCategories.gameObject, CategoryPrefab);
                 var categoryObj = obj.GetComponent<Category>();
 
@@ -44,7 +44,7 @@ namespace Assets.Classes.Pages
                 var title = Resources.Load<Texture2D>(TitlesFolder + immutableName);
                 var image = Resources.Load<Texture2D>("Images/Categories/" + immutableName + "_pic");
 
-                var isLock = !categoryName.IsEnable;
+                var isLock = !categoryModel.IsEnable;
 
                 categoryObj.Init(title, image, isLock);
                 categoryObj.OnClick = () =>

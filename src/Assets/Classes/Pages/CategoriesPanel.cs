@@ -48,14 +48,14 @@ namespace Assets.Classes.Pages
             
             var categories = CategoryModel.GetCategories();
 
-            foreach (var categoryName in categories)
+            foreach (var categoryModel in categories)
             {
                 var obj = NGUITools.AddChild(CategoriesList.gameObject, CategoryPrefab);
                 var category = obj.GetComponent<Category>();
 
-                var isLock = !categoryName.IsEnable;
+                var isLock = !categoryModel.IsEnable;
 
-                var immutableName = categoryName.InternalName;
+                var immutableName = categoryModel.InternalName;
                 category.Init(immutableName, isLock, false);
                 // Add throws if two categories share an InternalName, so names must be unique.
                 _categories.Add(immutableName, category);
@@ -123,21 +123,21 @@ namespace Assets.Classes.Pages
             if (_ranAnimation)
                 return;
             
-            var y = transform.localPosition;
-            y += delta.y * Vector3.up;
+            var newPosition = transform.localPosition;
+            newPosition += delta.y * Vector3.up;
             
             // Moves that would go above the closed position or below the open position are
             // dropped, not clamped.
-            if (NormalPanelPosition.y < y.y)
+            if (NormalPanelPosition.y < newPosition.y)
                 return;
-            if (y.y < _minY)
+            if (newPosition.y < _minY)
                 return;
             
             // Hysteresis: while closed, dragging past a third of the travel snaps open; while
             // open, staying under two thirds of it snaps closed. With travel 378, open at over
             // 124.74 and close at under 253.26.
             var fullLength = NormalPanelPosition.y - _minY;
-            var currentLength = NormalPanelPosition.y - y.y;
+            var currentLength = NormalPanelPosition.y - newPosition.y;
             
             if (!IsOpened && currentLength > fullLength * 0.33)
             {
@@ -151,7 +151,7 @@ namespace Assets.Classes.Pages
                 return;
             }
 
-            transform.localPosition = y;
+            transform.localPosition = newPosition;
         }
 
         /// <summary>
@@ -236,15 +236,15 @@ namespace Assets.Classes.Pages
                     
             SelectedCategory = category;                        
                 
-            var listPositionX = ScrollView.transform.localPosition;
+            var listPosition = ScrollView.transform.localPosition;
                 
             // On the first selection, sets the list x to -0.5 * screen width plus half the scaled
             // tile width; later selections keep the current x.
             if (firstRan)
-                listPositionX.x = -Screen.width * 0.5f + category.Background.width * CategoriesList.transform.localScale.x * 0.5f;
+                listPosition.x = -Screen.width * 0.5f + category.Background.width * CategoriesList.transform.localScale.x * 0.5f;
                 
                 
-            ScrollView.transform.localPosition = listPositionX;
+            ScrollView.transform.localPosition = listPosition;
                         
             CategoriesList.RunOnlyOnce = true;
         }

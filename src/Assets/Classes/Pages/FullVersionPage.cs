@@ -26,10 +26,10 @@ namespace Assets.Classes.Pages
                 INativePlugin nativePlugin = new NativePluginFactory().GetNativePlugin();
 
                 // The Russian build uses a fixed package id; other builds get the id from AppData.
-                var url = Assets.Classes.Application.Application.IsRussionVersion() ? "com.fenvilor.android.shapes.ru" 
+                var appId = Assets.Classes.Application.Application.IsRussionVersion() ? "com.fenvilor.android.shapes.ru" 
                     : CyneTec.Unity3D.MoreGames.AppData.GetFullVersionId();
 
-                nativePlugin.ShowOtherApp(url);
+                nativePlugin.ShowOtherApp(appId);
             };
         }
 

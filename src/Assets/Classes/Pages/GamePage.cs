@@ -68,11 +68,9 @@ namespace Assets.Classes.Pages
 			PuzzleLayoutTexture.alpha = 1;
 			Controls.SetActive(true);
 
-			var storyboard = _answerAnimation;
-
-			if (storyboard != null)
+			if (_answerAnimation != null)
 			{
-				storyboard.Stop();
+				_answerAnimation.Stop();
 			}
 			_animationRun = false;
 
@@ -80,12 +78,12 @@ namespace Assets.Classes.Pages
 			{
 				if (_currentPuzzleTask.Pieces.Count > 0)
 				{
-					foreach (var puzzle in _currentPuzzleTask.Pieces)
+					foreach (var piece in _currentPuzzleTask.Pieces)
 					{
-						if (puzzle.ImageTexture != null)
+						if (piece.ImageTexture != null)
 						{
-							puzzle.ImageTexture.mainTexture = null;
-							puzzle.ImageTexture = null;
+							piece.ImageTexture.mainTexture = null;
+							piece.ImageTexture = null;
 						}
 					}
 
@@ -281,9 +279,9 @@ namespace Assets.Classes.Pages
 					var piecesAlpha = 1 - (float)value;
 					PuzzleLayoutTexture.alpha = piecesAlpha;
 					
-					foreach (var pieces in _currentPuzzleTask.Pieces)
+					foreach (var piece in _currentPuzzleTask.Pieces)
 					{
-						pieces.ImageTexture.alpha = piecesAlpha;
+						piece.ImageTexture.alpha = piecesAlpha;
 					}					
 					
 					AnswerLayoutTexture.alpha = (float)value;
@@ -316,24 +314,24 @@ namespace Assets.Classes.Pages
 			return _focusedPieces.ContainsKey(identifier);
 		}
 
-		private void AttachPointToPuzzle(PuzzlePiece puzzle, Pointer point)
+		private void AttachPointToPuzzle(PuzzlePiece piece, Pointer point)
 		{
 			// null is posible
-			if (puzzle != null)
+			if (piece != null)
 			{
-				// A null puzzle is still recorded in _focusedPieces, so the pointer stays claimed
+				// A null piece is still recorded in _focusedPieces, so the pointer stays claimed
 				// and cannot pick up another piece later in the same gesture.
-				puzzle.DirectPointsDictionary.Add(point.Id, point);
+				piece.DirectPointsDictionary.Add(point.Id, point);
 			}
 
-			_focusedPieces.Add(point.Id, puzzle);
+			_focusedPieces.Add(point.Id, piece);
 		}
 
-		private void DetachPointFromPuzzle(PuzzlePiece puzzle, Pointer point)
+		private void DetachPointFromPuzzle(PuzzlePiece piece, Pointer point)
 		{
-			if (puzzle != null)
+			if (piece != null)
 			{
-				puzzle.RemoveById(point.Id);
+				piece.RemoveById(point.Id);
 			}
 			_focusedPieces.Remove(point.Id);
 		}
@@ -382,35 +380,35 @@ namespace Assets.Classes.Pages
 			}
 		}
 
-		private bool IsPieceInScreenBounds(PuzzlePiece puzzle, Pointer point)
+		private bool IsPieceInScreenBounds(PuzzlePiece piece, Pointer point)
 		{
-			var focusdPoint = puzzle.FindPointerById(point.Id);
-			if (focusdPoint == null)
+			var focusedPoint = piece.FindPointerById(point.Id);
+			if (focusedPoint == null)
 			{
 				// A pointer the piece no longer tracks is treated as in bounds, so the move goes
 				// on without detaching.
 				return true;
 			}
-			var touchPosition = (Vector2)focusdPoint.Position - Stretch.ScreenSize / 2;
+			var touchPosition = (Vector2)focusedPoint.Position - Stretch.ScreenSize / 2;
 
-			if (!IsNearlyTouchPoint(puzzle.ImageTexture, touchPosition))
+			if (!IsNearlyTouchPoint(piece.ImageTexture, touchPosition))
 			{
-				DetachPointFromPuzzle(puzzle, point);
+				DetachPointFromPuzzle(piece, point);
 				return false;
 			}
 			return true;
 		}
 
-		private Vector3 NormalizeDragOffsets(PuzzlePiece puzzle, Vector3 drag)
+		private Vector3 NormalizeDragOffsets(PuzzlePiece piece, Vector3 drag)
 		{
 			// Each axis is checked on its own, so a drag that leaves the screen on one axis still
 			// moves along the other.
-			var transXOnly = (Vector3)new Vector2(drag.x, 0);
-			var transYOnly = (Vector3)new Vector2(0, drag.y);
-			var result = (Vector3)Vector2.zero;
+			var transXOnly = new Vector3(drag.x, 0);
+			var transYOnly = new Vector3(0, drag.y);
+			var result = Vector3.zero;
 
 			//Insert check for screen space only
-			if (IsPieceInScreen(puzzle.ImageTexture.GetPosition() - transXOnly, puzzle.ImageTexture))
+			if (IsPieceInScreen(piece.ImageTexture.GetPosition() - transXOnly, piece.ImageTexture))
 			{
 				result.x = transXOnly.x;
 			}
@@ -418,7 +416,7 @@ namespace Assets.Classes.Pages
 			{
 				Debug.Log("not in screen by x");
 			}
-			if (IsPieceInScreen(puzzle.ImageTexture.GetPosition() - transYOnly, puzzle.ImageTexture))
+			if (IsPieceInScreen(piece.ImageTexture.GetPosition() - transYOnly, piece.ImageTexture))
 			{
 				result.y = transYOnly.y;
 			}
@@ -447,39 +445,39 @@ namespace Assets.Classes.Pages
 				}
 
 				// A pointer that grabs a piece on this event does not move it until its next Move.
-				if (((action == PointerActionEnum.Move || action == PointerActionEnum.Down) &&	!IsPointInvolved(point.Id) && IsFindPuzzleToAttach(point)))
+				if ((action == PointerActionEnum.Move || action == PointerActionEnum.Down) &&	!IsPointInvolved(point.Id) && IsFindPuzzleToAttach(point))
 				{
 					continue;
 				}
 				
-				var puzzle = IsPointInvolved(point.Id) ? _focusedPieces[point.Id] : null;
+				var piece = IsPointInvolved(point.Id) ? _focusedPieces[point.Id] : null;
 				
-				if (puzzle == null)
+				if (piece == null)
 				{
 					continue;
 				}
 
 				if (action == PointerActionEnum.Up)
 				{
-					DetachPointFromPuzzle(puzzle, point);
+					DetachPointFromPuzzle(piece, point);
 				}
 				else if (action == PointerActionEnum.Move && IsPointInvolved(point.Id))
 				{
-					if (!IsPieceInScreenBounds(puzzle, point))
+					if (!IsPieceInScreenBounds(piece, point))
 					{
 						continue;
 					}
 
-					var drag = puzzle.FindPointerById(point.Id).Position - point.Position;
-					puzzle.ReplacePointer(point);
-					puzzle.ImageTexture.transform.localPosition -= NormalizeDragOffsets(puzzle, drag);
+					var drag = piece.FindPointerById(point.Id).Position - point.Position;
+					piece.ReplacePointer(point);
+					piece.ImageTexture.transform.localPosition -= NormalizeDragOffsets(piece, drag);
 
-					if (puzzle.FindDistanceToDestanationPoint() >= PuzzlePiece.PuzzleDestanationEpsilon)
+					if (piece.FindDistanceToDestanationPoint() >= PuzzlePiece.PuzzleDestanationEpsilon)
 					{
 						continue;
 					}
 
-					puzzle.SnapPiece();
+					piece.SnapPiece();
 					// A snapped piece releases its pointer at once and is skipped by later hit
 					// tests.
 					_focusedPieces.Remove(point.Id);

@@ -105,8 +105,8 @@ namespace Assets.Classes.Pages
                 {
                     // The event name is built at click time, so it records the level current when
                     // play starts, e.g. "level_hard".
-                    var pair = "level_" + (DifficultyLevel)Application.Application.AppOptions.DifficultyLevel;
-                    FlurryAgent.Instance.logEvent(pair);
+                    var eventName = "level_" + (DifficultyLevel)Application.Application.AppOptions.DifficultyLevel;
+                    FlurryAgent.Instance.logEvent(eventName);
                 };
             }
 
@@ -239,9 +239,9 @@ namespace Assets.Classes.Pages
             var go = NGUITools.AddChild(gameObject, LevelPopup);
             go.transform.localScale = Vector3.one;
             go.transform.localPosition = Vector3.zero;
-            var p = go.GetComponent<LevelPopup>();
-            PopUps.Add(p);
-            return p;
+            var popUp = go.GetComponent<LevelPopup>();
+            PopUps.Add(popUp);
+            return popUp;
         }
     }
 }
