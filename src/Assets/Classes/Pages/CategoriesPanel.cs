@@ -87,7 +87,7 @@ namespace Assets.Classes.Pages
             
             NormalPanelPosition = new Vector2(0, Screen.height * 0.5f);
             
-            Backgroud.transform.localScale = Vector2.one * (float)Screen.width / Backgroud.width;
+            Backgroud.transform.localScale = Vector2.one * Screen.width / Backgroud.width;
 
             transform.localPosition = NormalPanelPosition;
             

@@ -11,15 +11,15 @@ namespace preschoolPuzzles.Scripts.Pages {
         public override void StartModule(string appName, string exerciseName, JSONObject parameters) {
             ModulesManager.Instance.LoadModule(appName, exerciseName,
                 tasksManagerBase => {
-                    var concretTaskManager = (ModularioTasksManager) tasksManagerBase;
+                    var tasksManager = (ModularioTasksManager) tasksManagerBase;
                     // Enum.Parse throws if "difficulty" is not an exact DifficultyLevel name such
                     // as "easy", or if exerciseName is not a PuzzleCategory name.
-                    concretTaskManager.DifficultyLevel = (DifficultyLevel) (System.Enum.Parse(typeof (DifficultyLevel),
+                    tasksManager.DifficultyLevel = (DifficultyLevel) (System.Enum.Parse(typeof (DifficultyLevel),
                         parameters.GetString("difficulty")));
-                    concretTaskManager.Category = (PuzzleCategory) (System.Enum.Parse(typeof (PuzzleCategory),
+                    tasksManager.Category = (PuzzleCategory) (System.Enum.Parse(typeof (PuzzleCategory),
                         exerciseName));
-                    concretTaskManager.PuzzleName = (parameters.GetString("puzzle"));
-                    return concretTaskManager;
+                    tasksManager.PuzzleName = parameters.GetString("puzzle");
+                    return tasksManager;
                 });
         }
     }

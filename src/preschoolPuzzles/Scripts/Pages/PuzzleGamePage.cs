@@ -370,9 +370,9 @@ namespace preschoolPuzzles.Scripts.Pages {
         }
 
         /// <summary>
-        /// Puts the grabbed piece on top, then renumbers all depths from 10 upwards in the same
-        /// order. With depths 10, 11, 12, grabbing the piece at 10 gives 11, 12, 13 and then 10,
-        /// 11, 12, with the grabbed piece on top.
+        /// Puts the grabbed piece on top, then renumbers all depths from PieceMinDepth (10) up in
+        /// the same order. With depths 10, 11, 12, grabbing the piece at 10 gives 11, 12, 13 and
+        /// then 10, 11, 12, with the grabbed piece on top.
         /// </summary>
         private void UpdatedPiecesDepth(PuzzlePiece activePiece) {
             // Needs at least one piece. Index 0 is read without a check.
@@ -383,10 +383,9 @@ namespace preschoolPuzzles.Scripts.Pages {
                 }
             }
             activePiece.View.depth = maxDepth + 1;
-            var free = _currentPuzzleTask.Pieces.OrderBy(p => p.View.depth).ToList();
-            for (int i = 0; i < free.Count; i++) {
-                var p = free[i];
-                p.View.depth = 10 + i;
+            var piecesByDepth = _currentPuzzleTask.Pieces.OrderBy(p => p.View.depth).ToList();
+            for (int i = 0; i < piecesByDepth.Count; i++) {
+                piecesByDepth[i].View.depth = PuzzleFactory.PieceMinDepth + i;
             }
         }
 

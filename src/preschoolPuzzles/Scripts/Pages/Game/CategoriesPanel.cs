@@ -130,7 +130,7 @@ namespace preschoolPuzzles.Scripts.Pages.Game
             // the value set in the inspector.
             NormalPanelPosition = new Vector2(0, Screen.height * 0.5f);
 
-            Background.transform.localScale = Vector2.one * Screen.width / (float)Background.width;
+            Background.transform.localScale = Vector2.one * Screen.width / Background.width;
 
             transform.localPosition = NormalPanelPosition;
 

@@ -130,19 +130,17 @@ namespace preschoolPuzzles.Scripts.Pages.Game
 
             for (int index = 0; index < puzzle.Pieces.Count; index++)
             {
-                Vector2 piece = puzzle.Pieces[index];
+                Vector2 pieceOrigin = puzzle.Pieces[index];
                 var fileName = string.Format(PieceFileNameTemplate, puzzle.Name, index + 1);
 
 
                 // The JSON gives piece origins in default-layout pixels; they are scaled to match
                 // the resized resources.
-                var initialPoint = piece * ResourcesResizingCoeff;
+                var initialPoint = pieceOrigin * ResourcesResizingCoeff;
 
-                float scaleCoeffForCentering = Assets.CyneTec.Unity3D.Layout.Stretch.FindLayoutScaleCoefficient(PuzzleLayoutSize);
-                Vector2 size = PuzzleLayoutSize * scaleCoeffForCentering;
-                Vector2 initialDestinationPoint = initialPoint;
+                Vector2 size = PuzzleLayoutSize * currentScaleCoeff;
                 Vector2 offsetFromScreenEdge = (Assets.CyneTec.Unity3D.Layout.Stretch.ScreenSize - size) / 2;
-                Vector2 scaledInitialDestinationPoint = scaleCoeffForCentering * initialDestinationPoint + offsetFromScreenEdge;
+                Vector2 scaledInitialDestinationPoint = currentScaleCoeff * initialPoint + offsetFromScreenEdge;
 
                 // Converts the top-left-origin layout point into centre-origin local coordinates,
                 // with y flipped upward.
@@ -180,7 +178,7 @@ namespace preschoolPuzzles.Scripts.Pages.Game
             int count = pieces.Count;
             // Rounds the rows up so every piece has a place; with 5 pieces and 2 columns that
             // gives 3 rows. pieces[0] below needs at least one piece.
-            int countStrings = (count + CountColumns - 1) / CountColumns;
+            int rowsCount = (count + CountColumns - 1) / CountColumns;
             int maxHeight = pieces[0].View.height;
 
             for (int i = 1; i < pieces.Count; i++)
@@ -196,7 +194,7 @@ namespace preschoolPuzzles.Scripts.Pages.Game
             // above the bottom edge.
             var maxPosition = new Vector2(-Screen.width * 0.15f, -Screen.height * 0.45f + maxHeight);
 
-            List<Vector2> positions = GeneratePositions(minPosition, maxPosition, countStrings, CountColumns);
+            List<Vector2> positions = GeneratePositions(minPosition, maxPosition, rowsCount, CountColumns);
             for (int i = 0; i < pieces.Count; i++)
             {
                 PuzzlePiece piece = pieces[i];
@@ -246,14 +244,14 @@ namespace preschoolPuzzles.Scripts.Pages.Game
             PuzzleLayoutSize = DefaultPuzzleLayoutSize * graphicCoefficient;
             ResourcesResizingCoeff = graphicCoefficient;
 
-            TextAsset jsonFiles = Assets.CyneTec.Unity3D.Application.EntryPointBase.ResourcesLoader.Load<TextAsset>(JsonFilename);
+            TextAsset jsonFile = Assets.CyneTec.Unity3D.Application.EntryPointBase.ResourcesLoader.Load<TextAsset>(JsonFilename);
 
-            if (jsonFiles == null)
+            if (jsonFile == null)
             {
                 Debug.LogError("Can not find tasks on " + JsonFilename);
                 return;
             }
-            var root = JSONObject.Parse(jsonFiles.text);
+            var root = JSONObject.Parse(jsonFile.text);
             var puzzles = root.GetArray("puzzles");
 
             foreach (JSONValue puzzleJson in puzzles)

@@ -36,21 +36,21 @@ namespace preschoolPuzzles.Scripts.Pages.Game
         {
             string fileName = PieceFolder + ImageName;
             var piece = Assets.CyneTec.Unity3D.Application.EntryPointBase.ResourcesLoader.Load<Texture2D>(fileName);
-            float fx = InitialPoint.x - answerOffset.x;
+            float xInAnswer = InitialPoint.x - answerOffset.x;
             // Flips y to texture space, where the origin is at the bottom, so the material samples
             // the part of the answer picture that lies under this piece.
-            float fy = answer.height - piece.height - InitialPoint.y + answerOffset.y;
+            float yInAnswer = answer.height - piece.height - InitialPoint.y + answerOffset.y;
             // Drawn two pixels larger than the texture.
-            int uisw = piece.width + 2;
-            int uish = piece.height + 2;
+            int viewWidth = piece.width + 2;
+            int viewHeight = piece.height + 2;
             var material = new Material(shader);
             material.SetTexture("_ColoredTex", answer);
             material.SetTextureScale("_ColoredTex", new Vector2((float)piece.width / answer.width, (float)piece.height / answer.height));
-            material.SetTextureOffset("_ColoredTex", new Vector2(fx / answer.width, fy / answer.height));
+            material.SetTextureOffset("_ColoredTex", new Vector2(xInAnswer / answer.width, yInAnswer / answer.height));
             View.material = material;
             View.mainTexture = piece;
             View.pivot = UIWidget.Pivot.TopLeft;
-            View.SetScale(new Vector2(uisw, uish) * ScaleCoefficient);
+            View.SetScale(new Vector2(viewWidth, viewHeight) * ScaleCoefficient);
             View.name = ImageName;
         }
 
@@ -91,8 +91,7 @@ namespace preschoolPuzzles.Scripts.Pages.Game
 
         public Vector3 GetDelta(Vector3 position)
         {
-            var delta = View.transform.localPosition - position;
-            return delta;
+            return View.transform.localPosition - position;
         }
 
         /// <summary>
