@@ -104,7 +104,7 @@ namespace Assets.CyneTec.Unity3D.Application
         {
             if (LoadingSplashScreenPrefab != null)
             {
-                Loading = Instantiate(LoadingSplashScreenPrefab) as GameObject;
+                Loading = Instantiate(LoadingSplashScreenPrefab);
                 Loading.transform.parent = transform;
                 Loading.name = "Loading Page";
                 Loading.transform.localScale = Vector3.one;

@@ -14,7 +14,7 @@ namespace Assets.CyneTec.Unity3D.ChildLock
 	{
 		public int MillisecondsBeforeHide = 2000;
 		public Vector2 StandardScreenSize = new Vector2(960, 540);
-		public Vector2 LocalScaleInStdScreen = new Vector3(0.7f, 0.7f);
+		public Vector2 LocalScaleInStdScreen = new Vector2(0.7f, 0.7f);
 		public Transform Background;
 		public Transform Text;
 		private UIPanel _panel;
@@ -124,27 +124,27 @@ namespace Assets.CyneTec.Unity3D.ChildLock
 			ownerButton.gameObject.GetComponent<UIWidget>().depth = NGUITools.CalculateNextDepth(NGUITools.GetRoot(gameObject));
 			// Zooming in multiplies by 1.15 and zooming out divides by it, so a pair returns to
 			// the start, e.g. 0.7 -> 0.805 -> 0.7.
-			var scaleAnimatonForMsg = new DoubleAnimation
+			var bannerScaleAnimation = new DoubleAnimation
 	        {
 				From = gameObject.transform.localScale.x,
 				To = zoomIn ? (gameObject.transform.localScale.x*1.15f) : (gameObject.transform.localScale.x * (1.0f/1.15f)),
 				Duration = timeSpan
 	        };
-	        scaleAnimatonForMsg.Tick += value =>
+	        bannerScaleAnimation.Tick += value =>
 	        {
 	            gameObject.transform.localScale = new Vector3((float)value, (float)value);
 	        };
     				
 			// The button uses absolute values 1 and 1.15, so it always ends at scale 1 whatever
 			// its scale was before.
-			var scaleAnimaton = new DoubleAnimation
+			var buttonScaleAnimation = new DoubleAnimation
 			{
 				From = zoomIn ? 1 : 1.15f,
 				To = zoomIn ? 1.15f : 1,
 				Duration = timeSpan
 			};
 			var buttonWidget = ownerButton.transform.GetComponent<UIWidget>();
-	        scaleAnimaton.Tick += value =>
+	        buttonScaleAnimation.Tick += value =>
 	        {
 	            ownerButton.localScale = new Vector3((float)value, (float)value);
 	            // The button's top edge moves as it grows, so the notice is placed again on every
@@ -156,8 +156,8 @@ namespace Assets.CyneTec.Unity3D.ChildLock
 	        if (_scalingStoryboard)     Destroy(_scalingStoryboard);
 	        _scalingStoryboard = gameObject.AddComponent<Storyboard>();
 				
-			_scalingStoryboard.Children.Add(scaleAnimatonForMsg);
-			_scalingStoryboard.Children.Add(scaleAnimaton);
+			_scalingStoryboard.Children.Add(bannerScaleAnimation);
+			_scalingStoryboard.Children.Add(buttonScaleAnimation);
 			_scalingStoryboard.Begin();
 		}
 
@@ -168,7 +168,7 @@ namespace Assets.CyneTec.Unity3D.ChildLock
 			var xpos = (Math.Abs(buttonWidget.worldCorners[3].x - buttonWidget.worldCorners[0].x) / 2) + buttonWidget.worldCorners[0].x;
 			var ypos = buttonWidget.worldCorners[1].y + 0.1f;
             
-			transform.position = new Vector3((float)xpos, (float)ypos);
+			transform.position = new Vector3(xpos, ypos);
 			transform.localPosition = new Vector3(transform.localPosition.x, transform.localPosition.y, -5);
 		}
     

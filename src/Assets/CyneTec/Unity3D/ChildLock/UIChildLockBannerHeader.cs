@@ -38,11 +38,11 @@ namespace Assets.CyneTec.Unity3D.ChildLock
                 _timerForHide.Stop();
             };
 
-            var bwStretch = BackgroundWidget.GetComponent<UIStretch>() ?? BackgroundWidget.gameObject.AddComponent<UIStretch>();
-            bwStretch.style = UIStretch.Style.Both;
+            var backgroundStretch = BackgroundWidget.GetComponent<UIStretch>() ?? BackgroundWidget.gameObject.AddComponent<UIStretch>();
+            backgroundStretch.style = UIStretch.Style.Both;
             // Height is 15% of the stretch container in landscape and 25% in portrait, at full
             // width.
-            bwStretch.relativeSize = new Vector2(1, Screen.width > Screen.height ? 0.15f : (1/4.0f));
+            backgroundStretch.relativeSize = new Vector2(1, Screen.width > Screen.height ? 0.15f : (1/4.0f));
             
             ReNewHideAnimation();
         }
@@ -52,15 +52,15 @@ namespace Assets.CyneTec.Unity3D.ChildLock
             // Both panels stay invisible for 100 ms after Start. A one-shot timer then shows them
             // and removes itself.
             _myPanel.alpha = ContentPanel.alpha = 0;
-            var dt = gameObject.AddComponent<DispatcherTimer>();
-            dt.Interval = new TimeSpan(0, 0, 0, 0, 100);
-            dt.Tick += (sender, args) =>
+            var showTimer = gameObject.AddComponent<DispatcherTimer>();
+            showTimer.Interval = new TimeSpan(0, 0, 0, 0, 100);
+            showTimer.Tick += (sender, args) =>
             {
                 _myPanel.alpha = ContentPanel.alpha = 1;
-                dt.Stop();
-                Destroy(dt);
+                showTimer.Stop();
+                Destroy(showTimer);
             };
-            dt.Begin();
+            showTimer.Begin();
         }
 
         void Update()
