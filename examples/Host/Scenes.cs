@@ -232,8 +232,8 @@ namespace Host
             List<UIButtonLockable> moreGamesButtons, Action<UIButtonSimple> addPlayButton)
         {
             var names = new[] { "FullVersionLayout", "FreeVersionLayout", "FullWithoutExternalLinksLayout", "FreeWithoutExternalLinksLayout" };
-            var layouts = new GameObject[4];
-            for (int i = 0; i < 4; i++)
+            var layouts = new GameObject[names.Length];
+            for (int i = 0; i < names.Length; i++)
             {
                 layouts[i] = Node(names[i], menu);
                 addPlayButton(Button<UIButtonSimple>("PlayButton", layouts[i], 240, 240, 0, 0));

@@ -182,9 +182,9 @@ namespace Assets.Classes.Pages
             
             moveAnimation.Tick += y =>
             {
-                var p = transform.localPosition;
-                p.y = (float)y;
-                transform.localPosition = p;
+                var position = transform.localPosition;
+                position.y = (float)y;
+                transform.localPosition = position;
             };
             
             _animation.Children.Add(moveAnimation);

@@ -34,8 +34,8 @@ namespace Assets.Classes.Pages
 				var button = Buttons[i];
 				// A per-iteration copy keeps each click handler bound to its own button index
 				// instead of the shared loop variable.
-				var imutableIndex = i;
-				UIEventListener.Get(button.gameObject).onClick += (go => SetValue(imutableIndex));
+				var immutableIndex = i;
+				UIEventListener.Get(button.gameObject).onClick += (go => SetValue(immutableIndex));
 				button.GetComponent<UISprite>().atlas = ButtonsAtlas;
 			}
 			UIEventListener.Get(Background.gameObject).onClick += (go => OnClickBackground());

@@ -56,15 +56,15 @@ namespace preschoolPuzzles.Scripts.Pages.Menu
             base.Start();
             for (int i = 0; i < Buttons.Count; i++)
             {
-                var bc = Buttons[i];
+                var button = Buttons[i];
                 // Copy of the loop variable so each click handler keeps its own index rather than
                 // sharing i.
-                int imutableIndex = i;
-                UIEventListener.Get(bc.gameObject).onClick += go =>
+                int immutableIndex = i;
+                UIEventListener.Get(button.gameObject).onClick += go =>
                 {
-                    SetValue(imutableIndex);
+                    SetValue(immutableIndex);
                 };
-                bc.GetComponent<UISprite>().atlas = ButtonsAtlas;
+                button.GetComponent<UISprite>().atlas = ButtonsAtlas;
             }
             foreach (var v in Views)
                 v.atlas = ButtonsAtlas;
